@@ -1,0 +1,74 @@
+using ZALRIREN.Framework.Launcher.Services.MenuExecutionService;
+using ZALRIREN.Framework.Models;
+using ZALRIREN.Framework.WebBrowser;
+using Alnonex.Framework.Utility;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace ZALRIREN.Framework.Launcher.Services
+{
+    /// <summary>
+    /// Exposed through COM so script in hosted web pages can call OpenMenu and GetMenus by the name
+    /// below.
+    /// </summary>
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    public class MenuServiceHostObject : IWebInterop
+    {
+        private readonly IMenuAgent _menuAgent;
+
+        /// <summary>
+        /// Gets the registered service interop name which will be used in web page.
+        /// </summary>
+        public string Name => nameof(MenuServiceHostObject);
+
+        public MenuServiceHostObject(IMenuAgent menuAgent)
+        {
+            _menuAgent = menuAgent;
+        }
+
+        /// <summary>
+        /// Builds a hash-routed URL: subSystem "crm", urlPath "/a/b" gives "crm/#/a/b"; with no
+        /// subSystem it is just "a/b". urlPath must not be null.
+        /// </summary>
+        public void OpenMenu(string menuId, string menuCode, string menuName, string subSystem, string urlPath, string query)
+        {
+            urlPath = urlPath.TrimStart('/');
+            var url = $"{subSystem}/#/{urlPath}";
+            if (string.IsNullOrEmpty(subSystem))
+            {
+                url = urlPath;
+            }
+
+            if (!string.IsNullOrEmpty(query))
+            {
+                var queryStr = new StringBuilder();
+                // query is a JSON object; {"id":1,"t":"x"} becomes "?id=1&t=x". Values are
+                // appended as-is, without URL encoding.
+                var queryParam = JsonUtil.DeserializeByNsj<Dictionary<string, object>>(query);
+                if (queryParam != null)
+                {
+                    foreach (var kv in queryParam)
+                    {
+                        queryStr.Append(kv.Key).Append('=').Append(kv.Value).Append('&');
+                    }
+                }
+                var queryStr1 = queryStr.ToString();
+                if (!string.IsNullOrEmpty(queryStr1))
+                {
+                    // Removes the trailing ampersand.
+                    queryStr1 = queryStr1.Substring(0, queryStr1.Length - 1);
+                    url = $"{url}?{queryStr1}";
+                }
+            }
+            // The numeric id is a string hash: it is not unique, and a null id becomes 0.
+            _menuAgent.ExecuteMenu(new MenuItem { menu_id = menuId?.GetHashCode() ?? 0, menu_code = menuCode, menu_name = menuName, menu_url = url });
+        }
+
+        public string GetMenus()
+        {
+            return JsonUtil.SerializeByNsj(_menuAgent.GetAllMenus());
+        }
+    }
+}
