@@ -43,13 +43,13 @@ namespace ZALRIREN.Framework.Launcher.Services
             {
                 // The callback may run off the UI thread, so message boxes are shown through the
                 // dispatcher.
-                Application.Current.Dispatcher.Invoke(() => { ZalrirenMessageBox.Show("自动更新服务连接失败。", "自动更新", Buttons.Ok, Images.Exclamation); });
+                Application.Current.Dispatcher.Invoke(() => { ZalrirenMessageBox.Show("自动更新服务连接失败。", "自动更新", Buttons.OK, Images.Exclamation); });
             }
             else if (result.Version.UpdateMode == FileUpdateMode.RestartMainApp)
             {
                 // Closes the main window so the updater can replace files that the running
                 // application holds.
-                Application.Current.Dispatcher.Invoke(() => { ZalrirenMessageBox.Show("发现最新的版本需要更新，程序即将关闭。", "自动更新", Buttons.Ok, Images.Information); Application.Current.MainWindow.Close(); });
+                Application.Current.Dispatcher.Invoke(() => { ZalrirenMessageBox.Show("发现最新的版本需要更新，程序即将关闭。", "自动更新", Buttons.OK, Images.Information); Application.Current.MainWindow.Close(); });
             }
         }
 

@@ -1,5 +1,4 @@
 using ZALRIREN.Framework.BaseControls;
-using ZALRIREN.Framework.BaseControls.Services;
 using ZALRIREN.Framework.Models;
 using Alnonex.Framework.Api;
 using Alnonex.Framework.Utility;

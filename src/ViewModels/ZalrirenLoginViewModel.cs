@@ -22,7 +22,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using ZALRIREN.Framework.Core;
-using ZALRIREN.Framework.FCClientInfrastructure.Constants;
+using AppContext = ZALRIREN.Framework.Launcher.Implementations.AppContext;
 
 namespace ZALRIREN.Framework.Launcher.ViewModels
 {
@@ -131,6 +131,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
 
         protected override bool Loading(string user)
         {
+            _logger?.UpdateConfig(user);
            
             ProgressText = "[1/12] 正在加载菜单...";
             Menus = LoadMainMenus();

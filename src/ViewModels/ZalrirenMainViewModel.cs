@@ -73,8 +73,6 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
             SearchService = new QuickSearchService();
 
             InitialCommands();
-            // Runs before any menu is loaded, so _menuAgent is still null here and the registered
-            // host object receives null; EnsureMenuAgent is only called later from InitialMenus.
             InitialWebBrowserService();
             // Starts a background thread that keeps writing DateTime for the clock display.
             BeginTimeDisplay();
@@ -461,7 +459,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
             }
             catch (Exception exception)
             {
-                ZalrirenMessageBox.Show(exception.Message, "无法打开菜单", Buttons.Ok, Images.Error);
+                ZalrirenMessageBox.Show(exception.Message, "无法打开菜单", Buttons.OK, Images.Error);
             }
         }
 
@@ -504,8 +502,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
 
         private void ExecuteUserInfoCommand(bool isOpen)
         {
-            // Writes the field directly, so no property change is raised.
-            _isUserInfoOpen = !isOpen;
+            IsUserInfoOpen = !isOpen;
         }
         private void OnReLoginWindowClosed(object s, EventArgs e)
         {
@@ -514,7 +511,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
 
         private void InitialWebBrowserService()
         {
-            _container.Resolve<IWebInteropRegister>().Register(new MenuServiceHostObject(_menuAgent));
+            _container.Resolve<IWebInteropRegister>().Register(new MenuServiceHostObject(EnsureMenuAgent()));
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using ZALRIREN.Framework.BaseControls; using ZALRIREN.Framework.Components; using ZALRIREN.Framework.DataCenter; using ZALRIREN.Framework.FCClientInfrastructure; using ZALRIREN.Framework.FCClientInfrastructure.PluginTheme; using ZALRIREN.Framework.Launcher.Models; using ZALRIREN.Framework.Launcher.ViewModels; using ZALRIREN.Framework.ThemeManagement; using Alnonex.AvalonDock; using Alnonex.AvalonDock.Layout; using Alnonex.Framework.Api; using Alnonex.Framework.PluginBase; using Alnonex.Framework.Utility; using System; using System.Collections.Generic; using System.Linq; using System.Windows; using ZALRIREN.Framework.Launcher.Services.MenuExecutionService;
+using ZALRIREN.Framework.BaseControls; using ZALRIREN.Framework.Components; using ZALRIREN.Framework.DataCenter; using ZALRIREN.Framework.FCClientInfrastructure; using ZALRIREN.Framework.Launcher.Models; using ZALRIREN.Framework.Launcher.ViewModels; using ZALRIREN.Framework.ThemeManagement; using Alnonex.AvalonDock; using Alnonex.AvalonDock.Layout; using Alnonex.Framework.Api; using Alnonex.Framework.PluginBase; using Alnonex.Framework.Utility; using System; using System.Collections.Generic; using System.Linq; using System.Windows; using ZALRIREN.Framework.Launcher.Services.MenuExecutionService;
 
 namespace ZALRIREN.Framework.Launcher.Views
 {
@@ -37,7 +37,7 @@ namespace ZALRIREN.Framework.Launcher.Views
         {
             // Loaded can fire more than once, for example when the page is re-hosted, and each
             // time registers a new self-host.
-            _themeManager.RegisterSelfHostTheme(new PluginThemeSelfHost(dockingManager));
+            _themeManager.RegisterSelfHostTheme(new AvalonThemeSelfHost(dockingManager));
         }
 
         private void FCLayoutPluginBase_Unloaded(object sender, RoutedEventArgs e)

@@ -2,13 +2,13 @@ using ZALRIREN.Framework.BaseControls;
 using ZALRIREN.Framework.DataCenter;
 using ZALRIREN.Framework.Launcher.Implementations;
 using ZALRIREN.Framework.Models;
-using TORREBEX.Tools.ToolsClass;
 using Alnonex.Framework.Api;
 using Alnonex.Framework.Utility;
 using Alnonex.Framework.Utility.IOC;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using AppContext = ZALRIREN.Framework.Launcher.Implementations.AppContext;
 
 namespace ZALRIREN.Framework.Launcher.Views.Login
 {

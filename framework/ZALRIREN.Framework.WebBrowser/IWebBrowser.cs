@@ -1,0 +1,9 @@
+namespace ZALRIREN.Framework.WebBrowser
+{
+    /// <summary>
+    /// 浏览器控件。
+    /// </summary>
+    public interface IWebBrowser
+    {
+    }
+}
