@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -68,21 +67,11 @@ namespace ZALRIREN.Framework.BaseControls
 
         private void OnInputKeyDown(object sender, KeyEventArgs e)
         {
-            switch (e.Key)
+            if (e.Key == Key.Enter)
             {
-                case Key.Enter:
-                    Run(_list.SelectedItem ?? (_list.Items.Count > 0 ? _list.Items[0] : null));
-                    break;
-                case Key.Down:
-                    _list.SelectedIndex = Math.Min(_list.SelectedIndex + 1, _list.Items.Count - 1);
-                    break;
-                case Key.Up:
-                    _list.SelectedIndex = Math.Max(_list.SelectedIndex - 1, 0);
-                    break;
-                default:
-                    return;
+                Run(_list.SelectedItem ?? (_list.Items.Count > 0 ? _list.Items[0] : null));
+                e.Handled = true;
             }
-            e.Handled = true;
         }
 
         private void OnListMouseUp(object sender, MouseButtonEventArgs e)

@@ -13,7 +13,6 @@ namespace Alnonex.Framework.Utility.IOC
         T Resolve<T>();
         bool TryResolve<T>(out T instance);
         void Register<TService, TImplementation>() where TImplementation : TService;
-        void RegisterInstance<TService>(TService instance);
     }
 
     /// <summary>
@@ -24,11 +23,6 @@ namespace Alnonex.Framework.Utility.IOC
         private readonly object _lock = new object();
         private readonly Dictionary<Type, Type> _types = new Dictionary<Type, Type>();
         private readonly Dictionary<Type, object> _instances = new Dictionary<Type, object>();
-
-        public ServiceContainer()
-        {
-            _instances[typeof(IServiceContainer)] = this;
-        }
 
         public T Resolve<T>()
         {
@@ -51,14 +45,6 @@ namespace Alnonex.Framework.Utility.IOC
             lock (_lock)
             {
                 _types[typeof(TService)] = typeof(TImplementation);
-            }
-        }
-
-        public void RegisterInstance<TService>(TService instance)
-        {
-            lock (_lock)
-            {
-                _instances[typeof(TService)] = instance;
             }
         }
 
