@@ -56,7 +56,6 @@ namespace TORREBEX.Tools
     /// </summary>
     public class UpdateVersion
     {
-        public string Version { get; set; }
         public FileUpdateMode UpdateMode { get; set; }
     }
 
@@ -107,7 +106,7 @@ namespace TORREBEX.Tools
                             mode = FileUpdateMode.NotUpdate;
                         }
                     }
-                    result = new UpdateCheckResult { Version = new UpdateVersion { Version = published.ToString(), UpdateMode = mode } };
+                    result = new UpdateCheckResult { Version = new UpdateVersion { UpdateMode = mode } };
                 }
             }
             catch (Exception exception)

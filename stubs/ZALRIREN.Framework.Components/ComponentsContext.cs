@@ -1,4 +1,4 @@
-// Stand-in for the product's components' shared context: kept, not used by the launcher.
+// Stand-in for the product's components' shared context: the launcher hands it to the components.
 namespace ZALRIREN.Framework.Components
 {
     public interface IComponentsContext

@@ -20,9 +20,11 @@ namespace ZALRIREN.Framework.Launcher.Tests
         }
 
         [Fact]
-        public void FindsMenusByPartOfTheNameOrByPinyinInitials()
+        public void FindsMenusByPartOfTheNameOrByPinyinInitialsOnce()
         {
-            var provider = CreateService().SourceProvider;
+            var service = CreateService();
+            service.RegisterSource(new ZalrirenMenuItem(_trade.Item));
+            var provider = service.SourceProvider;
 
             Assert.Equal(new object[] { _trade }, provider.Search("交易").Cast<object>());
             Assert.Equal(new object[] { _orders }, provider.Search("DDGL").Cast<object>());
