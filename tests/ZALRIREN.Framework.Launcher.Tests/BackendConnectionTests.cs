@@ -59,7 +59,7 @@ namespace ZALRIREN.Framework.Launcher.Tests
             Assert.Equal("0", menus.error_code);
             Assert.Contains(menus.result, m => m.children != null && m.children.Any(c => c.children?.Count > 0));
             using var beat = new ManualResetEventSlim();
-            coreContext.SystemConnector.HeartInit(50, response => beat.Set(), response => { });
+            coreContext.SystemConnector.HeartInit(1000, response => beat.Set(), response => { });
             Assert.True(beat.Wait(TimeSpan.FromSeconds(10)));
         }
 
