@@ -2,6 +2,7 @@ using ZALRIREN.Framework.Launcher.Services.MenuExecutionService;
 using ZALRIREN.Framework.Models;
 using ZALRIREN.Framework.WebBrowser;
 using Alnonex.Framework.Utility;
+using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -44,14 +45,14 @@ namespace ZALRIREN.Framework.Launcher.Services
             if (!string.IsNullOrEmpty(query))
             {
                 var queryStr = new StringBuilder();
-                // query is a JSON object; {"id":1,"t":"x"} becomes "?id=1&t=x". Values are
-                // appended as-is, without URL encoding.
+                // query is a JSON object; {"id":1,"t":"x"} becomes "?id=1&t=x". Keys and values
+                // are URL encoded.
                 var queryParam = JsonUtil.DeserializeByNsj<Dictionary<string, object>>(query);
                 if (queryParam != null)
                 {
                     foreach (var kv in queryParam)
                     {
-                        queryStr.Append(kv.Key).Append('=').Append(kv.Value).Append('&');
+                        queryStr.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(Convert.ToString(kv.Value))).Append('&');
                     }
                 }
                 var queryStr1 = queryStr.ToString();

@@ -395,8 +395,8 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
             UserInfoCommand = new RelayCommand<bool>(ExecuteUserInfoCommand);
         }
         /// <summary>
-        /// async void: exceptions thrown in the switch before the try are not caught here and
-        /// surface on the calling synchronization context.
+        /// async void: every failure, an invalid parameter or an unknown menu code included, is
+        /// caught here and shown in a message box.
         /// </summary>
         internal async void ExecuteMenuCommand(object param)
         {
@@ -404,38 +404,38 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
             // 1. ZalrirenMenuItem
             // 2. MenuItem
             MenuItem menu;
-            switch (param)
-            {
-                case ZalrirenMenuItem zalriren:
-                {
-                    menu = zalriren.Item;
-                    if (menu is null)
-                    {
-                        throw new InvalidOperationException("Item of ZalrirenMenuItem can not be null to open menu");
-                    }
-                    break;
-                }
-                case MenuItem item:
-                    menu = item;
-                    break;
-                // A string is taken as a menu code and looked up among the third-level menus.
-                case string menuCode:
-                    menu = GetMenuByCode(menuCode);
-                    if (menu is null)
-                    {
-                        throw new InvalidOperationException($"Can not find the menu witch code is {menuCode}");
-                    }
-
-                    break;
-                default:
-                {
-                    var invalidType = param?.GetType().ToString() ?? "null";
-                    throw new InvalidOperationException($"Param is not valid type to execute menu command. The type is {invalidType}");
-                }
-            }
-
             try
             {
+                switch (param)
+                {
+                    case ZalrirenMenuItem zalriren:
+                    {
+                        menu = zalriren.Item;
+                        if (menu is null)
+                        {
+                            throw new InvalidOperationException("Item of ZalrirenMenuItem can not be null to open menu");
+                        }
+                        break;
+                    }
+                    case MenuItem menuItem:
+                        menu = menuItem;
+                        break;
+                    // A string is taken as a menu code and looked up among the third-level menus.
+                    case string menuCode:
+                        menu = GetMenuByCode(menuCode);
+                        if (menu is null)
+                        {
+                            throw new InvalidOperationException($"Can not find the menu witch code is {menuCode}");
+                        }
+
+                        break;
+                    default:
+                    {
+                        var invalidType = param?.GetType().ToString() ?? "null";
+                        throw new InvalidOperationException($"Param is not valid type to execute menu command. The type is {invalidType}");
+                    }
+                }
+
                 var url = GetWebApplicationConfig().WebApplicationBaseUrl;
                 if (!url.EndsWith("/"))
                 {
@@ -515,14 +515,14 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
         }
 
         /// <summary>
-        /// Flattens third-level menus; throws if any top or second level entry has null children.
+        /// Flattens third-level menus; top or second level entries with null children are skipped.
         /// </summary>
         public List<MenuItem> GetAllMenus()
         {
             var list = new List<MenuItem>();
-            foreach (var menu in Menus)
+            foreach (var menu in Menus.Where(m => m.Item.children != null))
             {
-                foreach (var menuItem in menu.Item.children)
+                foreach (var menuItem in menu.Item.children.Where(m => m.children != null))
                 {
                     list.AddRange(menuItem.children);
                 }

@@ -35,8 +35,9 @@ namespace ZALRIREN.Framework.Launcher.Views
 
         private void FCLayoutPluginBase_Loaded(object sender, RoutedEventArgs e)
         {
-            // Loaded can fire more than once, for example when the page is re-hosted, and each
-            // time registers a new self-host.
+            // Loaded can fire more than once, for example when the page is re-hosted; the self-host
+            // stays registered, so it is registered on the first load only.
+            Loaded -= FCLayoutPluginBase_Loaded;
             _themeManager.RegisterSelfHostTheme(new AvalonThemeSelfHost(dockingManager));
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 using ZALRIREN.Framework.Launcher.Models;
 using ZALRIREN.Framework.Launcher.Services.QuickSearchService;
@@ -42,6 +43,29 @@ namespace ZALRIREN.Framework.Launcher.Tests
             service.RegisterSource(orderQuery);
             Assert.Equal(new object[] { _trade }, provider.Search("zq").Cast<object>());
             Assert.Equal(new object[] { _orders, orderQuery }, provider.Search("d").Cast<object>());
+        }
+
+        [Fact]
+        public void SearchesWhileAnotherThreadRegisters()
+        {
+            var service = CreateService();
+            service.RegisterSource(Enumerable.Range(10, 500).Select(id => new ZalrirenMenuItem(new MenuItem { menu_id = id, menu_name = "债券报价" + id })));
+            var provider = service.SourceProvider;
+            var registering = Task.Run(() =>
+            {
+                for (var i = 0; i < 20000; i++)
+                {
+                    service.RegisterSource(_orders);
+                    service.UnregisterSource(_orders);
+                }
+            });
+
+            while (!registering.IsCompleted)
+            {
+                Assert.NotEmpty(provider.Search("报价"));
+                Assert.NotEmpty(provider.Search("订单"));
+            }
+            registering.Wait();
         }
 
         [Fact]

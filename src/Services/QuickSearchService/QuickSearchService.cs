@@ -19,7 +19,7 @@ namespace ZALRIREN.Framework.Launcher.Services.QuickSearchService
             Formatter = new QuickSearchItemFormatter();
             // The provider shares the live list rather than a copy, so it sees later
             // registrations.
-            SourceProvider = new QuickSearchSourceProvider(_items, Formatter);
+            SourceProvider = new QuickSearchSourceProvider(_items, Formatter, _lock);
         }
 
         public ISourceProvider SourceProvider { get; }

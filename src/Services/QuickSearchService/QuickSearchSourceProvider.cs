@@ -9,24 +9,26 @@ namespace ZALRIREN.Framework.Launcher.Services.QuickSearchService
     {
         /// <summary>
         /// The same list instance the service changes under its lock; filtering here reads it
-        /// without that lock.
+        /// under that lock too.
         /// </summary>
         private readonly IReadOnlyList<IQuickSearchable> _items;
+        private readonly object _lock;
 
         public override StringComparison StringComparison { get; set; } = StringComparison.InvariantCultureIgnoreCase;
         public override bool SupportPinyinInitials { get; set; } = true;
 
-        public QuickSearchSourceProvider(IReadOnlyList<IQuickSearchable> items, ISearchItemFormatter formatter)
+        public QuickSearchSourceProvider(IReadOnlyList<IQuickSearchable> items, ISearchItemFormatter formatter, object syncRoot)
         {
             _items = items;
+            _lock = syncRoot;
             Formatter = formatter;
         }
 
         public override ISearchItemFormatter Formatter { get; }
 
         /// <summary>
-        /// Empty text returns null rather than all items. The Where is lazy and runs against the
-        /// live list when enumerated.
+        /// Empty text returns null rather than all items. The matches are copied under the lock,
+        /// so registrations from other threads do not change them while they are read.
         /// </summary>
         protected override IEnumerable<IQuickSearchable> Filter(string text)
         {
@@ -34,7 +36,10 @@ namespace ZALRIREN.Framework.Launcher.Services.QuickSearchService
             {
                 return null;
             }
-            return _items.Where(item => item.Match(text));
+            lock (_lock)
+            {
+                return _items.Where(item => item.Match(text)).ToArray();
+            }
         }
 
         /// <summary>
