@@ -33,7 +33,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
     /// Main window view model: owns the top-level menu collection, the clock, quick search,
     /// starring, and the re-login dialog shown when the session becomes unauthorized.
     /// </summary>
-    public class ZalrirenMainViewModel : ZALRIREN.Framework.Models.ViewModelBase
+    public class ZalrirenMainViewModel : ViewModelBase
     {
         private readonly Window _attachedWindow;
         private readonly IServiceContainer _container;
@@ -267,20 +267,20 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
                     continue;
                 }
 
-                foreach (var grandSon in children)
+                foreach (var childMenu in children)
                 {
-                    if (grandSon?.Children == null)
+                    if (childMenu?.Children == null)
                     {
                         continue;
                     }
 
                     // Calling this again for the same menus registers them twice, since the search
                     // service keeps duplicates.
-                    SearchService.RegisterSource(grandSon.Children.OfType<IQuickSearchable>());
+                    SearchService.RegisterSource(childMenu.Children.OfType<IQuickSearchable>());
 
-                    foreach (var sonMenuItem in grandSon.Children)
+                    foreach (var grandChildMenu in childMenu.Children)
                     {
-                        (sonMenuItem as ZalrirenMenuItem)?.SetExecuteAgent(_menuAgent);
+                        (grandChildMenu as ZalrirenMenuItem)?.SetExecuteAgent(_menuAgent);
                     }
                 }
             }
@@ -293,20 +293,18 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
         /// </summary>
         private static void ApplyDefaultIcon(List<ZalrirenMenuItem> menuList)
         {
-            var t = typeof(Iconfont);
-            var field = t.GetField(nameof(Iconfont.caidan_dingdanguanli));
-            var field2 = t.GetField(nameof(Iconfont.caidanshouqi));
-            var topMenuIcon = field.GetValue(t).ToString();
-            var subMenuIcon = field2.GetValue(t).ToString();
+            var iconfontType = typeof(Iconfont);
+            var topMenuIcon = Iconfont.caidan_dingdanguanli;
+            var subMenuIcon = Iconfont.caidanshouqi;
             foreach (var zalrirenMenuItem in menuList)
             {
                 if (!string.IsNullOrEmpty(zalrirenMenuItem.MenuIcon))
                 {
                     var name = zalrirenMenuItem.MenuIcon.Replace(' ', '_').Replace('-', '_');
-                    var field3 = t.GetField(name);
-                    if (field3 != null)
+                    var iconField = iconfontType.GetField(name);
+                    if (iconField != null)
                     {
-                        zalrirenMenuItem.Item.menu_icon = field3.GetValue(t).ToString();
+                        zalrirenMenuItem.Item.menu_icon = iconField.GetValue(iconfontType).ToString();
                     }
                 }
 
@@ -324,10 +322,10 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
                         if (!string.IsNullOrEmpty(menuItem.menu_icon))
                         {
                             var name = menuItem.menu_icon.Replace(' ', '_').Replace('-', '_');
-                            var field3 = t.GetField(name);
-                            if (field3 != null)
+                            var iconField = iconfontType.GetField(name);
+                            if (iconField != null)
                             {
-                                menuItem.menu_icon = field3.GetValue(t).ToString();
+                                menuItem.menu_icon = iconField.GetValue(iconfontType).ToString();
                             }
                         }
 
@@ -467,36 +465,31 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
         {
             var menus = GetAllMenus();
             // Returns the first match when codes repeat; comparison is ordinal and case-sensitive.
-            var menu = menus.FirstOrDefault(m => string.Equals(m.menu_code, menuCode));
-            return menu;
+            return menus.FirstOrDefault(m => string.Equals(m.menu_code, menuCode));
         }
 
-        private void ExecuteSearchCommand(IQuickSearchable obj)
+        private void ExecuteSearchCommand(IQuickSearchable item)
         {
-            obj?.Execute();
+            item?.Execute();
         }
 
         /// <summary>
         /// Rewrites the whole starred list from the current star flags of every third-level menu,
         /// so un-starring drops an entry too; missing ids are saved as empty strings.
         /// </summary>
-        private void ExecuteStarCommand(object obj)
+        private void ExecuteStarCommand(object param)
         {
             var provider = _container.Resolve<IUserDataProvider>();
             var context = _container.Resolve<IContext>();
             var data = provider.GetUserData(context.UserCode);
 
-            static bool match(ZalrirenMenuItem m) => m.Children != null;
-            var collection = Menus;
-            var children1 = collection.Where(match).SelectMany(m => m.Children);
-            static bool func(IFlattenMenuItem m) => m.Children != null;
-            var menusWithGrandson = children1.Where(func);
-            var children = menusWithGrandson.SelectMany(m => m.Children);
-            static bool predicate(IFlattenMenuItem m) => m.IsStared;
-            string func1(IFlattenMenuItem m) => m.MenuId ?? "";
-            var array = children.Where(predicate).Select(func1).ToArray();
-
-            data.StaredMenus = array;
+            data.StaredMenus = Menus.Where(m => m.Children != null)
+                .SelectMany(m => m.Children)
+                .Where(m => m.Children != null)
+                .SelectMany(m => m.Children)
+                .Where(m => m.IsStared)
+                .Select(m => m.MenuId ?? "")
+                .ToArray();
             provider.SaveUserData(context.UserCode, data);
         }
 
@@ -558,8 +551,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
         {
             if (_webApplicationConfig == null)
             {
-                var cp = _container.Resolve<IConfigurationProvider>();
-                _webApplicationConfig = cp.GetConfig<WebApplicationConfig>();
+                _webApplicationConfig = _container.Resolve<IConfigurationProvider>().GetConfig<WebApplicationConfig>();
             }
             return _webApplicationConfig;
         }
