@@ -19,7 +19,7 @@ namespace ZALRIREN.Framework.Launcher.Models
     /// </summary>
     public sealed class ZalrirenMenuItem : IFlattenMenuItem, IQuickSearchable, IHighlightTextSource, INotifyPropertyChanged
     {
-        private bool _isStare;
+        private bool _isStared;
         private static ResourceDictionary _resource;
         private IMenuAgent _executeAgent;
         public ZalrirenMenuItem(MenuItem item)
@@ -51,14 +51,14 @@ namespace ZALRIREN.Framework.Launcher.Models
 
         public bool IsStared
         {
-            get => _isStare;
+            get => _isStared;
             set
             {
                 // Raises PropertyChanged only on a real change, so setting the same value twice
                 // notifies once.
-                if (_isStare != value)
+                if (_isStared != value)
                 {
-                    _isStare = value;
+                    _isStared = value;
                     OnPropertyChanged();
                 }
             }
@@ -78,11 +78,11 @@ namespace ZALRIREN.Framework.Launcher.Models
 
         public bool EqualsTo(IQuickSearchable other)
         {
-            if (other is ZalrirenMenuItem h)
+            if (other is ZalrirenMenuItem otherMenuItem)
             {
                 // Equality goes by menu_id, not InternalId, so separate wrappers of one menu count
                 // as the same entry.
-                return Item?.menu_id == h.Item?.menu_id;
+                return Item?.menu_id == otherMenuItem.Item?.menu_id;
             }
             return false;
         }

@@ -44,7 +44,7 @@ namespace ZALRIREN.Framework.Launcher.Services
 
             if (!string.IsNullOrEmpty(query))
             {
-                var queryStr = new StringBuilder();
+                var queryBuilder = new StringBuilder();
                 // query is a JSON object; {"id":1,"t":"x"} becomes "?id=1&t=x". Keys and values
                 // are URL encoded.
                 var queryParam = JsonUtil.DeserializeByNsj<Dictionary<string, object>>(query);
@@ -52,15 +52,15 @@ namespace ZALRIREN.Framework.Launcher.Services
                 {
                     foreach (var kv in queryParam)
                     {
-                        queryStr.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(Convert.ToString(kv.Value))).Append('&');
+                        queryBuilder.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(Convert.ToString(kv.Value))).Append('&');
                     }
                 }
-                var queryStr1 = queryStr.ToString();
-                if (!string.IsNullOrEmpty(queryStr1))
+                var queryString = queryBuilder.ToString();
+                if (!string.IsNullOrEmpty(queryString))
                 {
                     // Removes the trailing ampersand.
-                    queryStr1 = queryStr1.Substring(0, queryStr1.Length - 1);
-                    url = $"{url}?{queryStr1}";
+                    queryString = queryString.Substring(0, queryString.Length - 1);
+                    url = $"{url}?{queryString}";
                 }
             }
             // The numeric id is a string hash: it is not unique, and a null id becomes 0.

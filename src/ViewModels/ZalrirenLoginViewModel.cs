@@ -32,8 +32,8 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
 
         private Task _hardInfoTask;
 
-        private bool IsHeartStarted;
-        private readonly bool TestIsLoginSiteChanged;
+        private bool _isHeartStarted;
+        private readonly bool _testIsLoginSiteChanged;
 
 
 
@@ -113,7 +113,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
                 throw new Exception("Can not resolve CoreContext from Ioc container");
             }
             //保持心跳连接
-            if (!IsHeartStarted && (loginResponse.error_code=="0"))
+            if (!_isHeartStarted && (loginResponse.error_code=="0"))
             {
                 if (loginResponse.result?.error_no == "0")//用户登录已经成功
                 {
@@ -122,7 +122,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
                     {
                         timeout = timeout - 120 > 0 ? timeout - 120 : timeout;
                         coreContext.SystemConnector.HeartInit(timeout * 1000, HeartSuccessCallBack, HeartFailedCallBack);
-                        IsHeartStarted = true;
+                        _isHeartStarted = true;
                     }
                 }
             }
@@ -242,7 +242,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
             }).ToList();
         }
 
-        private void localDebugMenuSimulate(List<MenuItem> menuItems, string level1MenuName, string level2MenuName)
+        private void LocalDebugMenuSimulate(List<MenuItem> menuItems, string level1MenuName, string level2MenuName)
         {
             var level1Menu = menuItems.FirstOrDefault(x => x.menu_name == level1MenuName);
             if (level1Menu != null && level1Menu.children !=null)
@@ -288,7 +288,7 @@ namespace ZALRIREN.Framework.Launcher.ViewModels
         {
             ProgressText = "自动更新已关闭";
             var autoUpdateConfig = Container.Resolve<IConfigurationProvider>().GetConfig<AutoUpdateConfig>();
-            if (autoUpdateConfig.IsAutoUpdate && ((whileLogin && TestIsLoginSiteChanged) ||!whileLogin))
+            if (autoUpdateConfig.IsAutoUpdate && ((whileLogin && _testIsLoginSiteChanged) ||!whileLogin))
             {
                 ProgressText = "正在检查更新...";
                 var result = Container.Resolve<IUpdatingManager>().CheckUpdate(autoUpdateConfig);

@@ -29,16 +29,16 @@ namespace ZALRIREN.Framework.Launcher.Views.Login
             {
                 return;
             }
-            string txtUser = txtUserName.Text;
-            string txtPassWord = ZalrirenPasswordBox.Decode(tbxPassword.GetSecurePassword());
+            string userCode = txtUserName.Text;
+            string password = ZalrirenPasswordBox.Decode(tbxPassword.GetSecurePassword());
 
             btnLogin.IsEnabled = false;
             var serviceContext = _container?.Resolve<IDataCenterContext>();
 
             UserLogin requestBody = new UserLogin()
             {
-                user_code = txtUser,
-                password = Sm4Crypto.EncryptECB(txtPassWord),
+                user_code = userCode,
+                password = Sm4Crypto.EncryptECB(password),
                 is_change_login = true
             };
             Task.Run(() =>
