@@ -122,9 +122,8 @@ namespace ZALRIREN.Framework.Launcher
         private static void SetDevTheme()
         {
             var themeName = "2017Dark";
-            // The theme name must match the one applied below, and that DevExpress theme assembly
-            // must be loadable.
-            Theme.RegisterTheme(new Theme("2017Dark") { AssemblyName = "DevExpress.Xpf.Themes.2017Dark.v21.2" });
+            // The DevExpress theme assembly of the theme applied below must be loadable.
+            Theme.RegisterTheme(new Theme(themeName) { AssemblyName = "DevExpress.Xpf.Themes.2017Dark.v21.2" });
             ApplicationThemeHelper.ApplicationThemeName = themeName;
 
             // Preload the grid control so the first real grid opens quickly

@@ -15,7 +15,7 @@ namespace ZALRIREN.Framework.Launcher.Services
             var startInfo = new UpdaterStartInfo
             {
                 HttpServer = config.HttpServer,
-                UpdateMode = (UpdateMode)(config.UpdateMode),
+                UpdateMode = (UpdateMode)config.UpdateMode,
                 MainAppName = config.MainAppName,
                 UpdaterAppName = config.UpdaterAppName,
                 LogDir = config.LogDir,
