@@ -1,4 +1,20 @@
-using ZALRIREN.Framework.BaseControls; using ZALRIREN.Framework.Components; using ZALRIREN.Framework.DataCenter; using ZALRIREN.Framework.FCClientInfrastructure; using ZALRIREN.Framework.Launcher.Models; using ZALRIREN.Framework.Launcher.ViewModels; using ZALRIREN.Framework.ThemeManagement; using Alnonex.AvalonDock; using Alnonex.AvalonDock.Layout; using Alnonex.Framework.Api; using Alnonex.Framework.PluginBase; using Alnonex.Framework.Utility; using System; using System.Collections.Generic; using System.Linq; using System.Windows; using ZALRIREN.Framework.Launcher.Services.MenuExecutionService;
+using ZALRIREN.Framework.BaseControls;
+using ZALRIREN.Framework.Components;
+using ZALRIREN.Framework.DataCenter;
+using ZALRIREN.Framework.FCClientInfrastructure;
+using ZALRIREN.Framework.Launcher.Models;
+using ZALRIREN.Framework.Launcher.ViewModels;
+using ZALRIREN.Framework.ThemeManagement;
+using Alnonex.AvalonDock;
+using Alnonex.AvalonDock.Layout;
+using Alnonex.Framework.Api;
+using Alnonex.Framework.PluginBase;
+using Alnonex.Framework.Utility;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using ZALRIREN.Framework.Launcher.Services.MenuExecutionService;
 
 namespace ZALRIREN.Framework.Launcher.Views
 {
